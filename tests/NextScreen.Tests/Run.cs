@@ -1,0 +1,57 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NextScreen.Tests
+{
+    /// <summary>Starts the built programs under Mono, as the README starts them.</summary>
+    static class Run
+    {
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
+
+        public static Process Mono(string exe, string args = "", Action<ProcessStartInfo> setup = null)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" " + args)
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
+            };
+            setup?.Invoke(info);
+            return Process.Start(info);
+        }
+
+        /// <summary>Runs a tool such as xdotool and returns what it prints.</summary>
+        public static string Tool(string file, string args)
+        {
+            var info = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = Process.Start(info))
+            {
+                string text = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return text.Trim();
+            }
+        }
+
+        /// <summary>Reads one line of the process's output, null after 20 seconds.</summary>
+        public static string Line(Process p)
+        {
+            var read = System.Threading.Tasks.Task.Run(() => p.StandardOutput.ReadLine());
+            return read.Wait(20000) ? read.Result : null;
+        }
+
+        /// <summary>Waits until the condition holds, at most the given seconds.</summary>
+        public static bool Until(Func<bool> condition, int seconds = 20)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) { return false; }
+                Thread.Sleep(100);
+            }
+            return true;
+        }
+    }
+}
