@@ -37,6 +37,15 @@ namespace Ralvanex.NextScreen.NextScreenViewer
 		}
 
 		/// <summary>
+		/// アプリケーションのメイン エントリ ポイントです。
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new ViewerConfig());
+		}
+
+		/// <summary>
 		/// クリーンアップ処理を行います。
 		/// </summary>
 		protected override void Dispose(bool disposing)

@@ -35,6 +35,15 @@ namespace NextScreen.Tests
             }
         }
 
+        /// <summary>Points the local application data folder (config.ini, the data folders) at a new empty folder.</summary>
+        public static string NewDataHome()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "nstest-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+            return home;
+        }
+
         /// <summary>Reads one line of the process's output, null after 20 seconds.</summary>
         public static string Line(Process p)
         {
