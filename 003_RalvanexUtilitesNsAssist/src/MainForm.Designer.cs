@@ -111,6 +111,7 @@ namespace Ralvanex.Utilites.NsAssist
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
             this.Name = "MainForm";
+            this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = ProductName;
             this.Deactivate += new System.EventHandler(this.MainForm_Deactivate);

@@ -15,7 +15,7 @@ namespace Ralvanex.Utilites.NsAssist
         private const string ProductGroup = "NextScreen";
         private const string Manufacturer = "Ralvanex";
 
-        private AppConfig appConfig = null;
+        private Config appConfig = null;
         private NsLog log = null;
 
         public class Command
@@ -28,10 +28,10 @@ namespace Ralvanex.Utilites.NsAssist
             InitializeComponent();
 
             try {
-                appConfig = new AppConfig();
-                appConfig.GetConfig();
+                appConfig = new Config();
+                appConfig.GetConfigAll();
 
-                string path = appConfig.dataDir + @"\Log\NsAssist\NsAssistLog.txt";
+                string path = appConfig.DataDir + @"\Log\NsAssist\NsAssistLog.txt";
                 log = new NsLog(path, 30);
             }
             catch {
