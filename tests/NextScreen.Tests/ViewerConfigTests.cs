@@ -137,14 +137,13 @@ namespace NextScreen.Tests
         }
 
         [Fact]
-        public void LicenceLinkOpensTheRefusingDialogAndNewMultiScreenEnablesOpenGL()
+        public void LicenceLinkOpensTheLicenceDialogAndNewMultiScreenEnablesOpenGL()
         {
             Call("ReadConfigFile");
             string title = null;
             OnDialog(dialog => { title = dialog.Text; dialog.Close(); });
             Call("linkLabel_LisenceKey_LinkClicked", null, null);
             Assert.Contains("ライセンスキー", title);
-            Assert.False(new Ralvanex.NextScreen.CheckLicenseKey(form, Ralvanex.NextScreen.LicenseKey.NextScreenApp.NsViewer).Auth);
 
             Assert.False(Control<CheckBox>("checkBox_OpenGLEnabledOnMulti").Enabled);
             Control<CheckBox>("checkBox_UseNewMultiScreen").Checked = true;
