@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Threading;
 using Ralvanex.Utilities.ManualMan;
@@ -22,10 +21,7 @@ namespace NextScreen.Tests
         {
             Directory.CreateDirectory(Path.Combine(web, "files"));
             Directory.CreateDirectory(target);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = Run.FreePort();
             server = Process.Start(new ProcessStartInfo("python3", "-m http.server " + port + " --bind 127.0.0.1") { WorkingDirectory = web, UseShellExecute = false });
             host = new HostInfo("127.0.0.1:" + port, "files", null, null);
             Assert.True(Run.Until(() => { try { new WebClient().DownloadString("http://" + host.HostName + "/"); return true; } catch (WebException) { return false; } }));

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 namespace NextScreen.Tests
@@ -7,15 +5,6 @@ namespace NextScreen.Tests
     /// <summary>Job 2: nscon run as a process against the stand-in NextScreen server.</summary>
     public class NsconTests
     {
-        static string FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port.ToString();
-        }
-
         static string Nscon(string args, string input)
         {
             using (var p = Run.Mono("nscon.exe", args))
@@ -31,7 +20,7 @@ namespace NextScreen.Tests
         [Fact]
         public void GreetsThenAnswersEachLineUntilExit()
         {
-            string port = FreePort();
+            string port = Run.FreePort().ToString();
             using (var server = Run.Mono("NextScreenServer.exe", port))
             {
                 try
@@ -49,7 +38,7 @@ namespace NextScreen.Tests
         public void PrintsUsageAndCannotConnectWithoutAServer()
         {
             Assert.Contains("NSCON [ホスト名 [ポート番号]]", Nscon("/?", ""));
-            Assert.Contains("Cannot connect to NextScreen.", Nscon("localhost " + FreePort(), "one\n"));
+            Assert.Contains("Cannot connect to NextScreen.", Nscon("localhost " + Run.FreePort(), "one\n"));
         }
     }
 }

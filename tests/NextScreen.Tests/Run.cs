@@ -11,16 +11,23 @@ namespace NextScreen.Tests
     /// <summary>Starts the built programs under Mono, as the README starts them.</summary>
     static class Run
     {
-        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
-
-        public static Process Mono(string exe, string args = "", Action<ProcessStartInfo> setup = null)
+        public static Process Mono(string exe, string args = "")
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" " + args)
             {
                 UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
             };
-            setup?.Invoke(info);
             return Process.Start(info);
+        }
+
+        /// <summary>A TCP port on the loopback that nothing listens on.</summary>
+        public static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         /// <summary>Runs a tool such as xdotool and returns what it prints.</summary>
