@@ -47,6 +47,7 @@ namespace Ralvanex.Utilites.NsAssist
             if (disposing && (components != null))
             {
                 components.Dispose();
+                notifyIcon1.Dispose();// Monoでは NotifyIcon がコンテナに入らないため
             }
             base.Dispose(disposing);
         }
@@ -70,6 +71,8 @@ namespace Ralvanex.Utilites.NsAssist
 
         private void MainForm_Load(object sender, EventArgs e)
         {
+            if (timer1.Enabled) { return; }// Monoではウィンドウの再作成ごとに Load が呼ばれるため
+
             RemoveControlFile();
 
             if (log != null) {
@@ -253,6 +256,7 @@ namespace Ralvanex.Utilites.NsAssist
                 log.Write(NsLog.Types.Information, "終了しました。");
             }
 
+            this.Deactivate -= new System.EventHandler(this.MainForm_Deactivate);// Monoでは破棄中に Deactivate が呼ばれるため
             this.Dispose();
         }
 

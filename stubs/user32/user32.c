@@ -18,13 +18,13 @@ static Display *GetDisplay(void)
 	return display;
 }
 
-/* The top-level window whose title is windowName. X has no window classes such as "#32770": className is not compared. */
-void *FindWindow(const char *className, const char *windowName)
+/* The window below parent whose title is windowName, the topmost first, searched inside each child too:
+ * a window manager puts a program's window inside its own frame. */
+static Window FindWindowBelow(Display *display, Window parent, const char *windowName)
 {
-	Display *display = GetDisplay();
-	Window root, parent, *children = NULL, found = 0;
+	Window root, parentOfParent, *children = NULL, found = 0;
 	unsigned int count = 0;
-	if (display == NULL || !XQueryTree(display, DefaultRootWindow(display), &root, &parent, &children, &count)) { return NULL; }
+	if (!XQueryTree(display, parent, &root, &parentOfParent, &children, &count)) { return 0; }
 	for (unsigned int i = count; i-- > 0 && found == 0;) /* the topmost first */
 	{
 		char *name = NULL;
@@ -33,9 +33,18 @@ void *FindWindow(const char *className, const char *windowName)
 			if (windowName == NULL || strcmp(name, windowName) == 0) { found = children[i]; }
 			XFree(name);
 		}
+		if (found == 0) { found = FindWindowBelow(display, children[i], windowName); }
 	}
 	if (children != NULL) { XFree(children); }
-	return (void *)(uintptr_t)found;
+	return found;
+}
+
+/* The window whose title is windowName. X has no window classes such as "#32770": className is not compared. */
+void *FindWindow(const char *className, const char *windowName)
+{
+	Display *display = GetDisplay();
+	if (display == NULL) { return NULL; }
+	return (void *)(uintptr_t)FindWindowBelow(display, DefaultRootWindow(display), windowName);
 }
 
 /* The process that owns the window, from the X-Resource extension. X has no thread ids: the process id stands for it. */

@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
-using System.Windows.Forms;
+using System.Collections.Generic;
+using System.Threading;
 using Ralvanex.NextScreen;
 using Ralvanex.Utilites.NsAssist;
 using Xunit;
@@ -55,6 +55,7 @@ namespace NextScreen.Tests
         {
             string viewer = Path.Combine(home, "NsViewer");
             File.Copy("/bin/sleep", viewer);
+            using (new Desktop()) // a window manager puts the dialog inside its frame
             using (Process p = StartNsAssist())
             using (Process dialog = ShowErrorDialog())
             {
@@ -62,7 +63,7 @@ namespace NextScreen.Tests
                 try
                 {
                     Assert.True(dialog.WaitForExit(20000));
-                    Assert.Contains("スレッドエラーウィンドウを閉じました", Log);
+                    Assert.True(Run.Until(() => Log.Contains("スレッドエラーウィンドウを閉じました")));
 
                     nsViewer = Process.Start(viewer, "60");
                     Assert.True(Run.Until(() => Process.GetProcessesByName("NsViewer").Length > 0));
@@ -86,24 +87,92 @@ namespace NextScreen.Tests
             }
         }
 
+        /// <summary>Job 6 on a desktop: X minimizes, the tray shows the window, the 終了 button and the tray's 終了 quit.</summary>
         [Fact]
-        public void XButtonDoesNotCloseAndQuitMenuQuits()
+        public void XMinimizesTheTrayShowsAndEveryQuitEndsTheProgram()
         {
-            var form = new MainForm();
-            form.Show();
-            form.Close(); // Without a window manager the window stays in view: it is only not closed.
-            Assert.False(form.IsDisposed);
-            Assert.True(form.Visible);
+            using (new Desktop())
+            {
+                using (Process p = StartAndSettle())
+                {
+                    int[] window = Geometry(); // x, y, width, height
+                    Click(1, window[0] + window[2] - 10, window[1] - 11); // X
+                    Assert.True(Run.Until(() => MapState.Contains("IsUnMapped")));
+                    Assert.False(p.HasExited);
 
-            Invoke(form, "ToolStripMenuItem_Quit_Click");
-            Assert.True(form.IsDisposed);
-            Assert.Contains("ユーザーが終了を選択しました。", Log);
-            Assert.Contains("終了しました。", Log);
+                    Click(3, 1010, 13); // the tray icon
+                    Click(1, 915, 27); // 表示する
+                    Assert.True(Run.Until(() => MapState.Contains("IsViewable")));
+                    Click(1, window[0] + window[2] / 2, window[1] + window[3] * 7 / 10); // the 終了 button
+                    AssertQuits(p);
+                }
+                using (Process p = StartAndSettle())
+                {
+                    Click(3, 1010, 13);
+                    Click(1, 900, 89); // 終了
+                    AssertQuits(p);
+                }
+            }
         }
 
-        static void Invoke(Form form, string handler)
+        /// <summary>Mono re-creates the window on its first Deactivate: a user acts once the desktop has settled.</summary>
+        Process StartAndSettle()
         {
-            typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            Process p = StartNsAssist();
+            Assert.True(Run.Until(() => MapState.Contains("IsViewable")));
+            Thread.Sleep(2000);
+            return p;
+        }
+
+        string MapState
+        {
+            get { return Run.Tool("xwininfo", "-name NsAssist"); }
+        }
+
+        int[] Geometry()
+        {
+            string[] lines = MapState.Split('\n');
+            return Array.ConvertAll(new[] { "Absolute upper-left X:", "Absolute upper-left Y:", "Width:", "Height:" },
+                name => int.Parse(Array.Find(lines, line => line.Trim().StartsWith(name)).Split(':')[1]));
+        }
+
+        static void Click(int button, int x, int y)
+        {
+            Run.Tool("xdotool", "mousemove " + x + " " + y + " click " + button);
+            Thread.Sleep(1000);
+        }
+
+        void AssertQuits(Process p)
+        {
+            Assert.True(p.WaitForExit(20000));
+            Assert.Equal(0, p.ExitCode);
+            string[] lines = Log.TrimEnd().Split('\n');
+            Assert.EndsWith("ユーザーが終了を選択しました。", lines[lines.Length - 2].TrimEnd());
+            Assert.EndsWith("終了しました。", lines[lines.Length - 1]);
+        }
+
+        /// <summary>Xvfb with openbox (window manager) and trayer (system tray), DISPLAY pointed at it while in use.</summary>
+        sealed class Desktop : IDisposable
+        {
+            readonly string display = Environment.GetEnvironmentVariable("DISPLAY");
+            readonly List<Process> programs = new List<Process>();
+
+            public Desktop()
+            {
+                var xvfb = new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 1024x768x24") { UseShellExecute = false, RedirectStandardOutput = true };
+                programs.Add(Process.Start(xvfb));
+                Environment.SetEnvironmentVariable("DISPLAY", ":" + programs[0].StandardOutput.ReadLine());
+                programs.Add(Process.Start("openbox"));
+                Assert.True(Run.Until(() => Run.Tool("xwininfo", "-root -children").Contains("\"Openbox\"")));
+                programs.Add(Process.Start("trayer", "--edge top --align right --widthtype pixel --width 120 --height 32"));
+                Assert.True(Run.Until(() => Run.Tool("xwininfo", "-root -tree").Contains("\"Trayer\"")));
+            }
+
+            public void Dispose()
+            {
+                programs.ForEach(p => { if (!p.HasExited) { p.Kill(); } });
+                Environment.SetEnvironmentVariable("DISPLAY", display);
+            }
         }
 
         [Fact]
