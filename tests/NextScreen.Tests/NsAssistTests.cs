@@ -103,6 +103,7 @@ namespace NextScreen.Tests
                     Click(3, 1010, 13); // the tray icon
                     Click(1, 915, 27); // 表示する
                     Assert.True(Run.Until(() => MapState.Contains("IsViewable")));
+                    window = Geometry(); // 表示する re-creates the window, which the window manager may place anew
                     Click(1, window[0] + window[2] / 2, window[1] + window[3] * 7 / 10); // the 終了 button
                     AssertQuits(p);
                 }
@@ -159,13 +160,21 @@ namespace NextScreen.Tests
 
             public Desktop()
             {
-                var xvfb = new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 1024x768x24") { UseShellExecute = false, RedirectStandardOutput = true };
-                programs.Add(Process.Start(xvfb));
-                Environment.SetEnvironmentVariable("DISPLAY", ":" + programs[0].StandardOutput.ReadLine());
-                programs.Add(Process.Start("openbox"));
-                Assert.True(Run.Until(() => Run.Tool("xwininfo", "-root -children").Contains("\"Openbox\"")));
-                programs.Add(Process.Start("trayer", "--edge top --align right --widthtype pixel --width 120 --height 32"));
-                Assert.True(Run.Until(() => Run.Tool("xwininfo", "-root -tree").Contains("\"Trayer\"")));
+                try
+                {
+                    var xvfb = new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 1024x768x24") { UseShellExecute = false, RedirectStandardOutput = true };
+                    programs.Add(Process.Start(xvfb));
+                    Environment.SetEnvironmentVariable("DISPLAY", ":" + programs[0].StandardOutput.ReadLine());
+                    programs.Add(Process.Start("openbox"));
+                    Assert.True(Run.Until(() => Run.Tool("xwininfo", "-root -children").Contains("\"Openbox\"")));
+                    programs.Add(Process.Start("trayer", "--edge top --align right --widthtype pixel --width 120 --height 32"));
+                    Assert.True(Run.Until(() => Run.Tool("xwininfo", "-root -tree").Contains("\"Trayer\"")));
+                }
+                catch
+                {
+                    Dispose(); // the later tests keep their own display
+                    throw;
+                }
             }
 
             public void Dispose()
