@@ -39,12 +39,18 @@ static Window FindWindowBelow(Display *display, Window parent, const char *windo
 	return found;
 }
 
+/* A window that closes while FindWindow searches is not found, as on Windows: its BadWindow error is ignored. */
+static int IgnoreError(Display *display, XErrorEvent *error) { return 0; }
+
 /* The window whose title is windowName. X has no window classes such as "#32770": className is not compared. */
 void *FindWindow(const char *className, const char *windowName)
 {
 	Display *display = GetDisplay();
 	if (display == NULL) { return NULL; }
-	return (void *)(uintptr_t)FindWindowBelow(display, DefaultRootWindow(display), windowName);
+	XErrorHandler previous = XSetErrorHandler(IgnoreError);
+	Window found = FindWindowBelow(display, DefaultRootWindow(display), windowName);
+	XSetErrorHandler(previous); /* XQueryTree and XFetchName wait for their replies: no error is left pending */
+	return (void *)(uintptr_t)found;
 }
 
 /* The process that owns the window, from the X-Resource extension. X has no thread ids: the process id stands for it. */
