@@ -164,7 +164,7 @@ namespace NextScreen.Tests
                 {
                     var xvfb = new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 1024x768x24") { UseShellExecute = false, RedirectStandardOutput = true };
                     programs.Add(Process.Start(xvfb));
-                    Environment.SetEnvironmentVariable("DISPLAY", ":" + programs[0].StandardOutput.ReadLine());
+                    Environment.SetEnvironmentVariable("DISPLAY", ":" + Run.Line(programs[0]));
                     programs.Add(Process.Start("openbox"));
                     Assert.True(Run.Until(() => Run.Tool("xwininfo", "-root -children").Contains("\"Openbox\"")));
                     programs.Add(Process.Start("trayer", "--edge top --align right --widthtype pixel --width 120 --height 32"));
