@@ -269,7 +269,7 @@ namespace Ralvanex.Utilities.ManualMan
         {
             string errorMessage = string.Empty;
             bool error = false;
-            for (int i = 0; i < _fileInfo.MaxRetryCount; i++)
+            for (int i = 0; i <= _fileInfo.MaxRetryCount; i++)
             {
                 try
                 {
@@ -372,6 +372,7 @@ namespace Ralvanex.Utilities.ManualMan
             if (uri == null)
             {
                 this.Error(file, errorMessage);
+                this.StartDownloadFile();
                 return;
             }
 
@@ -398,6 +399,8 @@ namespace Ralvanex.Utilities.ManualMan
                     catch (Exception ex)
                     {
                         this.Error(file, ex.Message);
+                        this.StartDownloadFile();
+                        return;
                     }
                 }
 

@@ -79,6 +79,59 @@ namespace NextScreen.Tests
         }
 
         [Fact]
+        public void AddressThatCannotBeParsedIsReportedAndTheNextFileStillDownloads()
+        {
+            Serve("c.txt", "c", false);
+            var info = Files(new string('x', 70000), "c.txt");
+            var download = new Download(host, info);
+            string events = string.Empty;
+            var completed = new ManualResetEvent(false);
+            download.OnFileEnd += file => events += "end " + file.Uri + ";";
+            download.OnError += (file, message) => events += "error " + file.Uri.Length + ";";
+            download.OnComplete += fileInfo => completed.Set();
+
+            Assert.True(download.Start());
+            Assert.True(completed.WaitOne(20000));
+            Assert.Equal("error 70000;end c.txt;", events);
+            Assert.True(Run.Until(() => !download.IsProcessing));
+        }
+
+        [Fact]
+        public void WithoutRetriesTheDownloadedFileIsStillMovedIntoPlace()
+        {
+            Serve("a.txt", "new manual", false);
+            var info = Files("a.txt");
+            info.MaxRetryCount = 0;
+            var download = new Download(host, info);
+            var completed = new ManualResetEvent(false);
+            download.OnComplete += fileInfo => completed.Set();
+
+            Assert.True(download.Start());
+            Assert.True(completed.WaitOne(20000));
+            Assert.True(info.Files[0].IsSuccess);
+            Assert.Equal("new manual", File.ReadAllText(Path.Combine(target, "a.txt")));
+        }
+
+        [Fact]
+        public void TempFileThatCannotBeCreatedIsReportedAndTheDownloadCompletes()
+        {
+            Serve("a.txt", "a", false);
+            Serve("c.txt", "c", false);
+            string tmp = Environment.GetEnvironmentVariable("TMPDIR");
+            Environment.SetEnvironmentVariable("TMPDIR", Path.Combine(web, "missing"));
+            Process p;
+            try { p = Run.Mono("DownloadExample.exe", host.HostName + " files " + target + " a.txt c.txt"); }
+            finally { Environment.SetEnvironmentVariable("TMPDIR", tmp); }
+            using (p)
+            {
+                Assert.StartsWith("error: a.txt: ", Run.Line(p));
+                Assert.StartsWith("error: c.txt: ", Run.Line(p));
+                Assert.Equal("complete", Run.Line(p));
+                Assert.False(File.Exists(Path.Combine(target, "a.txt")));
+            }
+        }
+
+        [Fact]
         public void AbortStopsBeforeTheRemainingFiles()
         {
             Serve("a.txt", new string('a', 1 << 20), false);
