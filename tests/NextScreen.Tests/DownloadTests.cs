@@ -9,7 +9,7 @@ using Xunit;
 
 namespace NextScreen.Tests
 {
-    /// <summary>Job 1: Download against a static HTTP server on this machine.</summary>
+    /// <summary>Download against a static HTTP server on this machine.</summary>
     public class DownloadTests : IDisposable
     {
         readonly string web = Path.Combine(Path.GetTempPath(), "nsweb-" + Guid.NewGuid().ToString("N"));

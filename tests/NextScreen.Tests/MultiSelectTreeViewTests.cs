@@ -2,7 +2,7 @@ using Xunit;
 
 namespace NextScreen.Tests
 {
-    /// <summary>Job 7: the example's MultiSelectTreeView clicked through the X server.</summary>
+    /// <summary>The example's MultiSelectTreeView clicked through the X server.</summary>
     public class MultiSelectTreeViewTests
     {
         // The example's rows are 20 pixels high: A at 0, A1..A4 at 20..80, B at 100, B1 at 120.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace NextScreen.Tests
 {
-    /// <summary>Jobs 3 to 6: NsAssist.exe started as the README starts it, its windows watched on the X server.</summary>
+    /// <summary>NsAssist.exe started as the README starts it, its windows watched on the X server.</summary>
     public class NsAssistTests
     {
         readonly string home = Run.NewDataHome();
@@ -87,7 +87,7 @@ namespace NextScreen.Tests
             }
         }
 
-        /// <summary>Job 6 on a desktop: X minimizes, the tray shows the window, the 終了 button and the tray's 終了 quit.</summary>
+        /// <summary>On a desktop: X minimizes, the tray shows the window, the 終了 button and the tray's 終了 quit.</summary>
         [Fact]
         public void XMinimizesTheTrayShowsAndEveryQuitEndsTheProgram()
         {

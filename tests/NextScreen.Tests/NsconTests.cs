@@ -2,7 +2,7 @@ using Xunit;
 
 namespace NextScreen.Tests
 {
-    /// <summary>Job 2: nscon run as a process against the stand-in NextScreen server.</summary>
+    /// <summary>nscon run as a process against the stand-in NextScreen server.</summary>
     public class NsconTests
     {
         static string Nscon(string args, string input)

@@ -8,7 +8,7 @@ using Xunit;
 namespace NextScreen.Tests
 {
     /// <summary>
-    /// Jobs 8 to 12, behind the licence check: the form's own handlers, called as its Load, buttons and links call them.
+    /// The settings tool behind the licence check: the form's own handlers, called as its Load, buttons and links call them.
     /// </summary>
     public class ViewerConfigTests : IDisposable
     {
