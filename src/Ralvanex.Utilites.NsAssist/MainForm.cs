@@ -99,17 +99,17 @@ namespace Ralvanex.Utilites.NsAssist
 
             if (hWnd != IntPtr.Zero)
             {
-                bool isProcessRuning = false;
+                bool isKillAttempted = false;
 
                 try
                 {
                     Process[] ps = Process.GetProcessesByName("NsViewer");
                     if (ps.Length < 1)
                     {
-                        isProcessRuning = true;
+                        isKillAttempted = true;
 
                         IntPtr pId = IntPtr.Zero;
-                        uint threadId = WinUser.GetWindowThreadProcessId(hWnd, ref pId);
+                        WinUser.GetWindowThreadProcessId(hWnd, ref pId);
 
                         if (log != null) {
                             log.Write(NsLog.Types.Warning, "NextScreenのスレッドエラーを検知しました。");
@@ -136,10 +136,10 @@ namespace Ralvanex.Utilites.NsAssist
                     if (log != null) {
                         log.Write(NsLog.Types.Fatal, "エラーが発生しました。" + err.Message);
                     }
-                    isProcessRuning = false;
+                    isKillAttempted = false;
                 }
 
-                if (isProcessRuning == false)
+                if (isKillAttempted == false)
                 {
                     Thread.Sleep(50);
 
@@ -228,7 +228,7 @@ namespace Ralvanex.Utilites.NsAssist
             while (hWnd != IntPtr.Zero)
             {
 
-                uint threadId = WinUser.GetWindowThreadProcessId(hWnd, ref pId);
+                WinUser.GetWindowThreadProcessId(hWnd, ref pId);
 
                 try
                 {
@@ -278,8 +278,7 @@ namespace Ralvanex.Utilites.NsAssist
 
         public static string GetControlFilePath()
         {
-            string path = Path.Combine(GetControlDirectory(), "command");
-            return path;
+            return Path.Combine(GetControlDirectory(), "command");
         }
 
         public static bool QuitNsAssistByControlFile()
@@ -304,7 +303,7 @@ namespace Ralvanex.Utilites.NsAssist
             StreamWriter sw = null;
             try
             {
-                sw = new StreamWriter(path, false, System.Text.Encoding.Unicode);
+                sw = new StreamWriter(path, false, Encoding.Unicode);
                 sw.WriteLine(Command.Quit);
                 sw.Flush();
                 sw.Close();
