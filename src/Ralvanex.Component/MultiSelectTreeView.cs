@@ -52,9 +52,9 @@ namespace Ralvanex.Component
         /// <param name="e"></param>
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            Keys mSubKeys = Control.ModifierKeys;
+            Keys modifierKeys = Control.ModifierKeys;
             
-            if ((mSubKeys == Keys.Control) || (mSubKeys == Keys.Shift))
+            if ((modifierKeys == Keys.Control) || (modifierKeys == Keys.Shift))
             {
                 if (this.SelectedNodes.Count > 1) { this.isMultiSelected = true; }
                 else { this.isMultiSelected = false; }
@@ -78,27 +78,27 @@ namespace Ralvanex.Component
         {
             if (node == null) { return false; }
 
-            bool isCallBase = false;
+            bool isRefreshNeeded = false;
             bool isProcessed = false;
-            bool isSameNodeSelected = false;
+            bool isSiblingSelected = false;
             if (this.SelectedNodes.Count > 0)
             {
-                TreeNode tSelectedNode = SelectedNodes[0];
-                if (tSelectedNode == null) { return false; }
-                if ((tSelectedNode.Parent != null) && node.Parent != null) { isSameNodeSelected = tSelectedNode.Parent == node.Parent; }
+                TreeNode firstSelectedNode = SelectedNodes[0];
+                if (firstSelectedNode == null) { return false; }
+                if ((firstSelectedNode.Parent != null) && node.Parent != null) { isSiblingSelected = firstSelectedNode.Parent == node.Parent; }
             }
 
-            if (System.Windows.Forms.Control.ModifierKeys == Keys.Control && isSameNodeSelected != false)
+            if (Control.ModifierKeys == Keys.Control && isSiblingSelected)
             {
                 //If the node has been selected, the selected node will be removed.
                 if (this.SelectedNodes.Contains(node))
                 {
-                    if (e.Button == System.Windows.Forms.MouseButtons.Left)
+                    if (e.Button == MouseButtons.Left)
                     {
                         this.releasedNode = node;
                         this.SelectedNodes.Remove(node);
                         isProcessed = false;
-                        isCallBase = true;
+                        isRefreshNeeded = true;
                     }
                     else
                     {
@@ -111,7 +111,7 @@ namespace Ralvanex.Component
                     isProcessed = true;
                 }
             }
-            else if (System.Windows.Forms.Control.ModifierKeys == Keys.Shift && isSameNodeSelected != false)
+            else if (Control.ModifierKeys == Keys.Shift && isSiblingSelected)
             {
                 if ((node.Parent != null) && (this.lastSingleSelectedNode != null))
                 {
@@ -128,26 +128,26 @@ namespace Ralvanex.Component
 
                     this.SelectedNodes.Clear();
 
-                    foreach (TreeNode node2 in node.Parent.Nodes)
+                    foreach (TreeNode sibling in node.Parent.Nodes)
                     {
-                        if (rect.Contains(node2.Bounds.X, node2.Bounds.Y)) { this.SelectedNodes.Add(node2); }
+                        if (rect.Contains(sibling.Bounds.X, sibling.Bounds.Y)) { this.SelectedNodes.Add(sibling); }
                     }
 
                     isProcessed = true;
 
-                    isCallBase = true;
+                    isRefreshNeeded = true;
                 }
             }
             else
             {
                 if (!(this.isMultiSelected && this.SelectedNodes.Contains(node))) 
                 { 
-                    isCallBase = this.SetSingleNodeToSelectedList(node); 
+                    isRefreshNeeded = this.SetSingleNodeToSelectedList(node); 
                 }
                 isProcessed = true;
             }
 
-            if (isCallBase) { base.Refresh(); }
+            if (isRefreshNeeded) { base.Refresh(); }
 
             return isProcessed;
         }
@@ -212,8 +212,8 @@ namespace Ralvanex.Component
             // Check if the current node has been selected
             if (this.SelectedNodes.Contains(e.Node))
             {
-                TreeNodeStates tState = e.State | TreeNodeStates.Selected;
-                e = new DrawTreeNodeEventArgs(e.Graphics, e.Node, rect, tState);
+                TreeNodeStates state = e.State | TreeNodeStates.Selected;
+                e = new DrawTreeNodeEventArgs(e.Graphics, e.Node, rect, state);
                 e.Graphics.FillRectangle(SystemBrushes.Highlight, rect);
                 backColor = SystemColors.Highlight;
                 foreColor = SystemColors.HighlightText;
@@ -244,11 +244,11 @@ namespace Ralvanex.Component
         /// <summary>
         /// The collection of TreeNode classes.
         /// </summary>
-        public class MultiTreeNodeCollection : System.Collections.Generic.List<System.Windows.Forms.TreeNode>
+        public class MultiTreeNodeCollection : List<TreeNode>
         {
             public MultiTreeNodeCollection() { }
 
-            public MultiTreeNodeCollection(IEnumerable<System.Windows.Forms.TreeNode> nodes) : base(nodes) { }
+            public MultiTreeNodeCollection(IEnumerable<TreeNode> nodes) : base(nodes) { }
 
         }
 
