@@ -11,7 +11,7 @@ namespace Ralvanex.NextScreen.ClientConsole{
 		[STAThread]
 		static void Main(string[] args)
 		{
-			string IPAddress = "localhost";	
+			string HostName = "localhost";	
 			string TcpPort = "11929";
 			
 			#region check parameters
@@ -25,7 +25,7 @@ namespace Ralvanex.NextScreen.ClientConsole{
 				}
 				else
 				{
-					IPAddress = args[0];
+					HostName = args[0];
 					if(args.Length > 1)
 					{
 						TcpPort = args[1];
@@ -48,14 +48,14 @@ namespace Ralvanex.NextScreen.ClientConsole{
 			ChannelServices.RegisterChannel(tcpChannel) ;
 			#endregion
 			
-			ServerRemoting myObject ;
+			ServerRemoting server ;
 			string serverMessage = "";
 			
 			#region get Server Object
 			try
 			{
-				myObject = (ServerRemoting) Activator.GetObject(typeof (Ralvanex.NextScreen.ServerRemoting),
-					"tcp://"+IPAddress+":"+TcpPort+"/NextScreen") ;
+				server = (ServerRemoting) Activator.GetObject(typeof (ServerRemoting),
+					"tcp://"+HostName+":"+TcpPort+"/NextScreen") ;
 			}
 			catch
 			{
@@ -70,12 +70,12 @@ namespace Ralvanex.NextScreen.ClientConsole{
 				
 				bool connected = false;
 				
-				for(int z=0; z < 60; z++)
+				for(int i=0; i < 60; i++)
 				{
-					serverMessage = myObject.GetServerMessage();
+					serverMessage = server.GetServerMessage();
 					if(serverMessage == "!EMPTY!")
 					{
-						myObject.SetClientMessage("hello");
+						server.SetClientMessage("hello");
 						Thread.Sleep(500);
 					}
 					else
@@ -110,12 +110,12 @@ namespace Ralvanex.NextScreen.ClientConsole{
 					{
 						break;
 					}
-					myObject.SetClientMessage(clientMessage);
-					serverMessage = myObject.GetServerMessage();
+					server.SetClientMessage(clientMessage);
+					serverMessage = server.GetServerMessage();
 
 					while(serverMessage == "!EMPTY!")
 					{
-						serverMessage = myObject.GetServerMessage();
+						serverMessage = server.GetServerMessage();
 						Thread.Sleep(50);
 					}
 
