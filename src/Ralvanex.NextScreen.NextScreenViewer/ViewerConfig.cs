@@ -14,7 +14,7 @@ namespace Ralvanex.NextScreen.NextScreenViewer
 {
 	public class ViewerConfig : System.Windows.Forms.Form
 	{
-		private const string VewerExeName = "NsViewer.exe";
+		private const string ViewerExeName = "NsViewer.exe";
 
 		/// <summary>
 		/// 必要なデザイナ変数です。
@@ -673,7 +673,6 @@ namespace Ralvanex.NextScreen.NextScreenViewer
 			if (fResult == false)
 			{
 				//失敗した
-				string caption = this.caption;
 				string message = "設定の保存に失敗しました。\r\n" + config.ErrorMessage;
 				MessageBox.Show(this, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
@@ -682,7 +681,6 @@ namespace Ralvanex.NextScreen.NextScreenViewer
 			if (fResult == false)
 			{
 				//失敗した
-				string caption = this.caption;
 				string message = "データフォルダの構成に失敗しました。\r\n" + config.ErrorMessage;
 				MessageBox.Show(this, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
@@ -725,7 +723,7 @@ namespace Ralvanex.NextScreen.NextScreenViewer
 			tabControl_Config.TabPages.RemoveAt(1);
 
 			//Viewerのバージョン情報を設定
-			string viewerPath = Path.Combine(Application.StartupPath, ViewerConfig.VewerExeName);
+			string viewerPath = Path.Combine(Application.StartupPath, ViewerExeName);
 			FileInfo fi = new FileInfo(viewerPath);
 			if (fi.Exists)
 			{
