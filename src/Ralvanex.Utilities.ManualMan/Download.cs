@@ -120,7 +120,7 @@ namespace Ralvanex.Utilities.ManualMan
 
         DownloadFileInfo _fileInfo;
         /// <summary>
-        /// DownloadManFileInfo
+        /// DownloadFileInfo
         /// </summary>
         public DownloadFileInfo FileInfo { get { return _fileInfo; } set { if (!this.IsProcessing) { _fileInfo = value; } } }
 
@@ -171,7 +171,7 @@ namespace Ralvanex.Utilities.ManualMan
         /// Initializes an instance of Download class.
         /// </summary>
         /// <param name="host">HostInfo</param>
-        /// <param name="fileInfo">DownloadManFileInfo</param>
+        /// <param name="fileInfo">DownloadFileInfo</param>
         public Download(HostInfo host, DownloadFileInfo fileInfo)
         {
             _hostInfo = host;
@@ -256,7 +256,7 @@ namespace Ralvanex.Utilities.ManualMan
 
         private void DownloadCanceled(DownloadFileInfo.FileInfo file)
         {
-            if (this.OnAborted != null) { this.OnAborted(file); }
+            this.Aborted(file);
             try
             {
                 if (File.Exists(file.TempFilePath) == true) { File.Delete(file.TempFilePath); }
@@ -438,7 +438,7 @@ namespace Ralvanex.Utilities.ManualMan
 
         private void DownloadComplete(DownloadFileInfo fileInfo)
         {
-            this.Complete(_fileInfo);
+            this.Complete(fileInfo);
             this.IsProcessing = false;
             this.IsCanceled = false;
         }
