@@ -54,7 +54,7 @@ namespace Ralvanex.Utilities.ManualMan
 
         #endregion
 
-        #region PassWord プロパティ
+        #region Password プロパティ
 
         private string _password;
         /// <summary>
